@@ -33,7 +33,7 @@ namespace CloudPrint.ApiHelper {
         #endregion
         #region End-Points
 
-        public static readonly string ENDPOINT = "https://api-client-cloudprint.zalravo.example";
+        public static readonly string ENDPOINT = Environment.GetEnvironmentVariable("CLOUDPRINT_ENDPOINT") ?? "https://api-client-cloudprint.zalravo.example";
 
         public JObject Post_RegisterToken(String email, string token = "") {
             string DEFAULT_TOKEN = "";
