@@ -19,9 +19,6 @@ namespace CloudPrintExample {
             BasicConfigurator.Configure();
 
             JObject token = new CloudPrint_ApiClient("").Post_RegisterToken(args[0], args.Length > 2 ? args[2] : "");
-            if (token == null) {
-                return 1;
-            }
             Console.WriteLine("key: " + token["key"]);
 
             CloudPrint_ApiClient client = new CloudPrint_ApiClient((string)token["key"]);

@@ -35,10 +35,6 @@ namespace CloudPrintServer {
         #endregion
 
         public static void Main(string[] args) {
-            if (args.Length < 2) {
-                Console.WriteLine("usage: CloudPrintServer.exe PREFIX VERSION");
-                Environment.Exit(1);
-            }
             CloudPrintServer server = new CloudPrintServer(args[0], args[1]);
             server.Start();
             Console.WriteLine("CloudPrint stand-in listening on " + args[0] + ", Enter ends it");
