@@ -42,17 +42,20 @@ namespace CloudPrint.ApiHelper {
             RestRequest request = new RestRequest(string.Empty, "/register-token");
 
             if (string.IsNullOrEmpty(token)) {
-                request.Body = "{ \"email\": \"" + email.Replace(@"\", @"\\") + "\" }";
+                request.Body = "{ \"email\": " + JsonConvert.ToString(email) + " }";
             }
             else {
-                request.Body = "{ \"email\": \"" + email.Replace(@"\", @"\\") + "\", \"key\": \"" + token + "\" }";
+                request.Body = "{ \"email\": " + JsonConvert.ToString(email) + ", \"key\": \"" + token + "\" }";
             }
             RestResponse apiResponse = null;
             try {
                 apiResponse = unauthClient.InvokePostAsync(request).Result;
             }
-            catch {
-                Console.WriteLine("x");
+            catch (Exception ex) {
+                CloudprintLogger.DoWrappedLog(log => {
+                    log.Error(ex);
+                });
+                throw;
             }
 
             JObject apiResult = null;
