@@ -80,9 +80,7 @@ namespace CloudServices_RestClient
 
             StringContent content = new StringContent(parameters.Body, Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = null;
-
-            response = await _client.PostAsync(uri, content);
+            HttpResponseMessage response = await _client.PostAsync(uri, content);
 
             returnValue.ResponseBody = await response.Content.ReadAsStringAsync();
             returnValue.ResponseCode = response.StatusCode;
