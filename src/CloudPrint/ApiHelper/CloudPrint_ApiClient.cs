@@ -147,7 +147,7 @@ namespace CloudPrint.ApiHelper {
         public JObject Post_Printer(string printer) {
             try {
                 RestRequest request = new RestRequest(string.Empty, "/printers");
-                request.Body = printer.ToString();
+                request.Body = printer;
 
                 RestResponse apiResponse = _restClient.InvokePostAsync(request).Result;
 
@@ -203,7 +203,7 @@ namespace CloudPrint.ApiHelper {
             try {
                 RestRequest request = new RestRequest(string.Empty, string.Format("/printjobs/{0}", id));
 
-                request.Body = printjob.ToString();
+                request.Body = printjob;
 
                 RestResponse apiResponse = _restClient.InvokePatchAsync(request).Result;
 
