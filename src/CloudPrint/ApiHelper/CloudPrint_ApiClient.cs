@@ -47,7 +47,7 @@ namespace CloudPrint.ApiHelper {
             else {
                 request.Body = "{ \"email\": " + JsonConvert.ToString(email) + ", \"key\": \"" + token + "\" }";
             }
-            RestResponse apiResponse = null;
+            RestResponse apiResponse;
             try {
                 apiResponse = unauthClient.InvokePostAsync(request).Result;
             }
