@@ -58,18 +58,15 @@ namespace CloudPrint.ApiHelper {
                 throw;
             }
 
-            JObject apiResult = null;
-            
             try {
-                apiResult = JObject.Parse(apiResponse.ResponseBody);
-                return apiResult;
+                return JObject.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
                     log.Error(ex);
                 });
             }
-            return apiResult;
+            return null;
         }
 
         public JObject Get_Whoami() {
@@ -77,27 +74,23 @@ namespace CloudPrint.ApiHelper {
 
             RestResponse apiResponse = _restClient.InvokeGetAsync(request).Result;
             
-            JObject apiResult = null;
             try {
-                apiResult = JObject.Parse(apiResponse.ResponseBody);
-                return apiResult;
+                return JObject.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
                     log.Error(ex);
                 });
             }
-            return apiResult;
+            return null;
         }
 
         public JObject Get_Ping() {
             RestRequest request = new RestRequest(string.Empty, "/ping");
             RestResponse apiResponse = _restClient.InvokeGetAsync(request).Result;
 
-            JObject apiResult = null;
             try {
-                apiResult = JObject.Parse(apiResponse.ResponseBody);
-                return apiResult;
+                return JObject.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
@@ -105,7 +98,7 @@ namespace CloudPrint.ApiHelper {
                 });
             }
 
-            return apiResult;
+            return null;
         }
 
         public ZalraVo_CloudPrint.UpdateInfo.UpdateInfo Get_UpdateInfo() {
@@ -132,9 +125,8 @@ namespace CloudPrint.ApiHelper {
             RestResponse apiResponse = _restClient.InvokeGetAsync(request).Result;
 
             try {
-                JArray apiResult = JArray.Parse(apiResponse.ResponseBody);
                 // we do this here to make sure JSON code is correct
-                return apiResult;
+                return JArray.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
@@ -151,9 +143,8 @@ namespace CloudPrint.ApiHelper {
 
                 RestResponse apiResponse = _restClient.InvokePostAsync(request).Result;
 
-                JObject apiResult = JObject.Parse(apiResponse.ResponseBody);
                 // we do this here to make sure JSON code is correct
-                return apiResult;
+                return JObject.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
@@ -169,9 +160,8 @@ namespace CloudPrint.ApiHelper {
 
                 RestResponse apiResponse = _restClient.InvokeGetAsync(request).Result;
 
-                JArray apiResult = JArray.Parse(apiResponse.ResponseBody);
                 // we do this here to make sure JSON code is correct
-                return apiResult;
+                return JArray.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
@@ -187,9 +177,8 @@ namespace CloudPrint.ApiHelper {
 
                 RestResponse apiResponse = _restClient.InvokeGetAsync(request).Result;
 
-                JObject apiResult = JObject.Parse(apiResponse.ResponseBody);
                 // we do this here to make sure JSON code is correct
-                return apiResult;
+                return JObject.Parse(apiResponse.ResponseBody);
             }
             catch (Exception ex) {
                 CloudprintLogger.DoWrappedLog(log => {
